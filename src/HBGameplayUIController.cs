@@ -106,6 +106,7 @@ public class HBGameplayUIController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		audiosource = GetComponent<AudioSource>();
+		fullScreenResolution = Screen.currentResolution;
 		SetPlayerToButton();
 		if (Singleton<HBMonoDevelopSingleton>.Instance.isPreviousLoadingScene)
 		{

@@ -63,6 +63,7 @@ public class HBSocialManager : MonoBehaviour
 		}
 		
 		if (GUI.Button (new Rect (10, 300, 150, 50), "Share Score on FB")) {
+			HBSocialManagerSingleton.Instance.ShareScoreInFacebook ("I scored " + Singleton<HBMonoDevelopSingleton>.Instance.finalscore + " points!");
 		}
 	}
 }

@@ -11,7 +11,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	{
 	}
 	
-	private string ServerBaseURL = "http://game-server.example/API/index.php?";
+	public string ServerBaseURL = "http://game-server.example/API/index.php?";
 	private string ApplicationKey = "YOUR_APPLICATION_KEY";
 	
 	private int userID;
