@@ -106,6 +106,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T> () where T : class
+		{
+			return components.FindAll (c => c is T).ConvertAll (c => c as T).ToArray ();
+		}
+
 		// Classes with a protected constructor are created too.
 		public T AddComponent<T> () where T : Component
 		{
