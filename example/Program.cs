@@ -69,11 +69,12 @@ public static class Program
 	}
 
 	// Calls the method NAME of the object or of one of its components, or sets its public field NAME:
-	// what code or settings outside these scripts would do.
+	// what code or settings outside these scripts would do. An argument that is a path stands for that object,
+	// or for its last component of the parameter's type.
 	static void Send (GameObject go, string name, string[] args)
 	{
 		foreach (object target in go.GetComponents<Component> ().Prepend<object> (go)) {
-			MethodInfo m = target.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			MethodInfo m = target.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 				.FirstOrDefault (method => method.Name == name && method.GetParameters ().Length == args.Length);
 			FieldInfo f = target.GetType ().GetField (name);
 			if (m != null) {
@@ -92,10 +93,12 @@ public static class Program
 
 	static object Argument (Type type, string s)
 	{
+		if (s == "null")
+			return null;
 		if (type == typeof(GameObject))
 			return Host.Find (s);
-		if (type == typeof(Transform))
-			return Host.Find (s).transform;
+		if (typeof(Component).IsAssignableFrom (type))
+			return Host.Find (s).GetComponents<Component> ().Last (type.IsInstanceOfType);
 		return type.IsEnum ? Enum.Parse (type, s) : Convert.ChangeType (s, type, CultureInfo.InvariantCulture);
 	}
 

@@ -5,13 +5,10 @@ using UnityEngine;
 
 public static class Scenes
 {
-	static GameServer server;
-
-	// Empties the world, points the game at the game server stand-in on 127.0.0.1 and loads the level.
+	// Empties the world, starts a game server stand-in on 127.0.0.1, points the game at it and loads the level.
 	public static void Start (string levelName)
 	{
-		if (server == null)
-			server = GameServer.Start ();
+		GameServer server = GameServer.Start ();
 		Host.Reset ();
 		foreach (string level in new[] { "HumanLevel", "OrcLevel", "ElfLevel", "DwarfLevel" })
 			Host.Register (level, Battle);
@@ -82,6 +79,7 @@ public static class Scenes
 				clip.SetValue (sound, AudioClip.Create (clip.Name, 5 * 44100, 1, 44100, false));
 
 		Transform ui = Make ("HBUI", null).transform;
+		ui.gameObject.AddComponent<Connecter> ();
 		HBGameplayUIController hud = Add<HBGameplayUIController> ("Gameplay", ui);
 		Transform g = hud.transform;
 		hud.gameObject.AddComponent<AudioSource> ();
@@ -139,7 +137,7 @@ public static class Scenes
 			indicator.keyCode = i < 3 ? KeyCode.Alpha3 - i : KeyCode.Alpha4;
 			indicator.gameplayUiClass = hud;
 			indicator.tutorialClass = tutorial;
-			indicator.allProgressBar = Make ("ProgressBars", t).transform;
+			indicator.allProgressBar = Make ("AllProgressBar", t).transform;
 			indicator.healthBar = Make ("HealthBar", indicator.allProgressBar).transform;
 			indicator.healthBarStop = Make ("HealthBarStop", indicator.allProgressBar).transform;
 			indicator.playerHealthBar = Add<tk2dUIProgressBar> ("PlayerHealthBar", indicator.allProgressBar);
