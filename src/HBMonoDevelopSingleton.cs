@@ -34,11 +34,7 @@ public class HBMonoDevelopSingleton : Singleton<HBMonoDevelopSingleton>
 
 	public string ConvertCodeToWord (string languageCode)
 	{
-		switch (languageCode.ToUpper ())
-		{
-		case "EN": return "English";
-		}
-		return languageCode;
+		return languageCode.ToUpper () == "EN" ? "English" : languageCode;
 	}
 
 	public string UppercaseWholeString (string s)
