@@ -92,9 +92,10 @@ public class GameServer
 
 	Dictionary<User, long> Board (string type)
 	{
-		if (!scores.ContainsKey (type ?? ""))
-			scores [type ?? ""] = new Dictionary<User, long> ();
-		return scores [type ?? ""];
+		type = type ?? "";
+		if (!scores.ContainsKey (type))
+			scores [type] = new Dictionary<User, long> ();
+		return scores [type];
 	}
 
 	List<Dictionary<string, object>> TopTen (string type)

@@ -46,9 +46,11 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T> () where T : Object
 		{
-			foreach (GameObject go in Host.Objects ())
-				if (go.activeInHierarchy && go.GetComponent<T> () != null)
-					return go.GetComponent<T> ();
+			foreach (GameObject go in Host.Objects ()) {
+				T found = go.activeInHierarchy ? go.GetComponent<T> () : null;
+				if (found != null)
+					return found;
+			}
 			return null;
 		}
 
