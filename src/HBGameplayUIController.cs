@@ -194,6 +194,9 @@ public class HBGameplayUIController : MonoBehaviour {
 					OnClickPauseButton();
 			}
 		}
+		for(KeyCode key = KeyCode.Alpha1; key <= KeyCode.Alpha4; key++)
+			if(Input.GetKeyDown(key))
+				OnClickPlayerSwitchButton(key);
 		OnUpdateCheckComboTimer();
 	}
 	

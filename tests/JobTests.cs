@@ -57,7 +57,7 @@ public class JobTests : HBTest
 	}
 
 	[Fact]
-	public void Job04_TappingASwitchButtonSwapsTheButtonsAndTheControlledCharacter ()
+	public void Job04_TappingASwitchButtonOrPressingItsKeySwapsTheButtonsAndTheControlledCharacter ()
 	{
 		Start ("HumanLevel");
 		Transform left = Host.Find ("HBUI/Gameplay/Switch1").transform, tapped = Host.Find ("HBUI/Gameplay/Switch2").transform;
@@ -72,6 +72,9 @@ public class JobTests : HBTest
 		Assert.False (Get<MeshRenderer> ("HBUI/Gameplay/Switch2/AllProgressBar/RecoverHealthBar").enabled);
 		Assert.True (Active ("Soldier2/Indicator"));
 		Assert.False (Active ("Soldier3/Indicator"));
+		Play ("key Alpha3", "wait 5");
+		Assert.Same (left.gameObject, Hud.playerInControl);
+		Assert.True (left.localPosition == inControl);
 	}
 
 	[Fact]
