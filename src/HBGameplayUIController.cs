@@ -69,7 +69,7 @@ public class HBGameplayUIController : MonoBehaviour {
 	
 	public bool isGotHit;
 	
-	private int combo_hitCount = 1;
+	private int combo_hitCount = 0;
 	private float combo_StartTimeCount, combo_TimeCount;
 	public float battleLossWaitingTime = 3f;
 	int totalScores;

@@ -653,13 +653,13 @@ public class HBPlayerIndicator : MonoBehaviour
 			gameplayUiClass.arrowStrikeBarMobile.Value = arrowstrikeProgressValue;
 			tk2dClippedSprite _progressBar = gameplayUiClass.arrowStrikeBarMobile.clippedSpriteBar;
 			// The bar is split into bands by value. Below 0.3 it is tinted red. From 0.5 up to
-			// (but not including) 1 it triggers the prompt once on the rise. Above 0.9, including
-			// 1.0 itself, it plays the arrow animation. From 0.3 to 0.5 it turns white.
+			// 0.9 it triggers the prompt once on the rise. Above 0.9 it plays the arrow animation.
+			// From 0.3 to 0.5 it turns white.
 			if(arrowstrikeProgressValue < 0.3f)
 			{
 				_progressBar.color = new Color(152f / 255, 23f / 255, 23f / 255, 1.0f);
 			}
-			else if(arrowstrikeProgressValue >= 0.5 && arrowstrikeProgressValue < 1f)
+			else if(arrowstrikeProgressValue >= 0.5 && arrowstrikeProgressValue <= 0.9)
 			{
 				if(isIncreasing && !isPlaying)
 				{
@@ -844,9 +844,7 @@ public class HBPlayerIndicator : MonoBehaviour
 		IDictionary _characterKeyDict = _varicationSet[characterkey] as IDictionary;
 		
 		playername.Text =  Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)_characterKeyDict["label"]);
-		// float.Parse follows the current culture, so a decimal separator that culture does not
-		// expect throws FormatException.
-		playername.Size =  float.Parse((string)_characterKeyDict["size"]);
+		playername.Size =  float.Parse((string)_characterKeyDict["size"], System.Globalization.CultureInfo.InvariantCulture);
 		
 		// Color styles other than "single" and "gradient" leave the previous fill style and colors
 		// unchanged.

@@ -11,7 +11,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	{
 	}
 	
-	public string ServerBaseURL = "http://game-server.example/API/index.php?";
+	public string ServerBaseURL = "https://game-server.example/API/index.php?";
 	private string ApplicationKey = "YOUR_APPLICATION_KEY";
 	
 	private int userID;
@@ -99,6 +99,11 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	
 	private void FacebookAPICallback (FBResult inFBAPIResult)
 	{
+		if (inFBAPIResult.Error != null) {
+			Debug.Log ("Handle Login Failed");
+			Singleton<HBMonoDevelopSingleton>.Instance.WaitingScreenActivate (true, "LOGIN FAILED!", 2);
+			return;
+		}
 		IDictionary jsonResult =	(IDictionary)Json.Deserialize (inFBAPIResult.Text);
 		string fbUserId = (string)jsonResult ["id"];
 		string fbUserName = (string)jsonResult ["name"];
@@ -264,11 +269,11 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 				
 			} else {
 				Debug.Log ("WWW Error: " + www.error);
-				Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback (null, true);
+				Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback (null, false);
 			}
 		} else {
 			Debug.Log ("WWW Error: " + www.error);
-			Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback (null, true);
+			Singleton<HBMonoDevelopSingleton>.Instance.GetTopTenLeaderboardScoreDetailsCallback (null, false);
 		}
 }
 	
@@ -334,7 +339,7 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 		IDictionary jsonResult =	(IDictionary)Json.Deserialize (response.Text);
 		HBResultScreen sharebut = UnityEngine.Object.FindObjectOfType<HBResultScreen> ();
 		if (response.Error == null) {
-			if (jsonResult.Contains ("cancelled")) {
+			if (jsonResult.Contains ("cancelled") && (bool)jsonResult ["cancelled"]) {
 				
 				bool bcancelled = (bool)jsonResult ["cancelled"];
 				if (bcancelled == true) {

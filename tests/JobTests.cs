@@ -94,6 +94,8 @@ public class JobTests : HBTest
 	{
 		Start ("HumanLevel");
 		Play ("send HBUI/Gameplay ComboAttackGotHit True");
+		Assert.Equal (1, Hud.GetComboHit);
+		Play ("send HBUI/Gameplay ComboAttackGotHit True");
 		Assert.Equal (2, Hud.GetComboHit);
 		Assert.Equal ("2", Get<EasyFontTextMesh> ("HBUI/Gameplay/Combo/ComboValue").Text);
 		Assert.True (Hud.combo_AnimatoreBtn.GetBool ("ScaleComboBtn"));

@@ -34,7 +34,7 @@ public class RuleTests : HBTest
 	{
 		Start ("HumanLevel");
 		Play ("send HBUI/Gameplay isGotHit True", "send HBUI/Gameplay CheckForComboAttack");
-		Assert.Equal (2, Hud.GetComboHit);
+		Assert.Equal (1, Hud.GetComboHit);
 		Assert.False (Hud.isGotHit);
 		Play ("send HBUI/Gameplay CheckForComboAttack");
 		Assert.Equal (0, Hud.GetComboHit);
@@ -131,6 +131,8 @@ public class RuleTests : HBTest
 		Assert.Equal ("LOGIN FAILED!", Game.waitingScreenMessage);
 		Play ("send HBSocialManagerSingleton GetCurrentUserComplete ,Nobody", "wait 0.1");
 		Assert.Equal ("ERROR LOGGING TO SERVER!", Game.waitingScreenMessage);
+		HBSocialManagerSingleton.Instance.SendMessage ("FacebookAPICallback", new Facebook.FBResult ("", "network error"));
+		Assert.Equal ("LOGIN FAILED!", Game.waitingScreenMessage);
 		Assert.False (PlayerPrefs.HasKey ("accessToken"));
 	}
 
