@@ -200,9 +200,9 @@ public class HBGameplayUIController : MonoBehaviour {
 		OnUpdateCheckComboTimer();
 	}
 	
-	void OnApplicationPause(bool _bool)
+	void OnApplicationPause(bool _isPaused)
 	{
-		if(_bool)
+		if(_isPaused)
 		{
 			print ("paused");
 			if(Singleton<HBMonoDevelopSingleton>.Instance.canGamestart)
@@ -217,16 +217,16 @@ public class HBGameplayUIController : MonoBehaviour {
 	}
 
 	public void UpdateScore (int totalscores) {
-		string temp = totalscores.ToString("n0");
+		string scoreString = totalscores.ToString("n0");
 		float initalSize = 25f;
-		float tempsize = initalSize;
-		if(temp.Length>7)
+		float textSize = initalSize;
+		if(scoreString.Length>7)
 		{
-			int occurence = temp.Length - 7;
-			tempsize = initalSize + (occurence*2);
+			int occurence = scoreString.Length - 7;
+			textSize = initalSize + (occurence*2);
 		}
-		scoresText.Size  = tempsize;
-		scoresText.Text = temp;
+		scoresText.Size  = textSize;
+		scoresText.Text = scoreString;
 	}
 
 	void OnClickPlayerSwitchButton(KeyCode _keyCode)
@@ -251,10 +251,10 @@ public class HBGameplayUIController : MonoBehaviour {
 		isSwitchingCharacterLocked = _isLock;
 	}
 	
-	public void GameOver(bool _gameOver)
+	public void GameOver(bool _isBattleWon)
 	{
 		float wait = 3f;
-		if(_gameOver)
+		if(_isBattleWon)
 		{
 			uI_BattleWon.SetActive(true);
 			wait = HBGameplaySoundController.instance.battleEndVictory.length - (HBGameplaySoundController.instance.battleEndVictory.length*0.6f);
@@ -270,7 +270,7 @@ public class HBGameplayUIController : MonoBehaviour {
 				PlayerPrefs.SetFloat("BattleLossWaitTime", 3f);
 			}
 		}
-		StartCoroutine(BattleCompleteWaitForSeconds(_gameOver, wait));
+		StartCoroutine(BattleCompleteWaitForSeconds(_isBattleWon, wait));
 	}
 	
 	IEnumerator BattleLostWaitForSeconds()
@@ -425,13 +425,13 @@ public class HBGameplayUIController : MonoBehaviour {
 		}
 	}
 
-	void OnClickSwitchAvatar(tk2dUIItem buttonName)
+	void OnClickSwitchAvatar(tk2dUIItem switchButton)
 	{
 		if(isSwitchingCharacterLocked)
 		{
 			return;
 		}
-		if(buttonName.transform.GetComponent<HBPlayerIndicator>().player == HBPlayerManager.instance.heroCharecter && !HBPlayerManager.instance.GetComponent<HBPlayerManager>().heroEnteredTheGameScene)
+		if(switchButton.transform.GetComponent<HBPlayerIndicator>().player == HBPlayerManager.instance.heroCharecter && !HBPlayerManager.instance.GetComponent<HBPlayerManager>().heroEnteredTheGameScene)
 		{
 			return;
 		}
@@ -439,35 +439,35 @@ public class HBGameplayUIController : MonoBehaviour {
 		HBFlurryManager.Instance.LogEvent("Play_SwitchCharacter", false);
 		tutorialContols.SwitchYourArmyScreenBackFromSwitch();
 		
-		if(buttonName.transform.GetComponent<HBPlayerIndicator>().player != null)
+		if(switchButton.transform.GetComponent<HBPlayerIndicator>().player != null)
 		{
-			if(!isSwiping && buttonName.gameObject != playerInControl)
+			if(!isSwiping && switchButton.gameObject != playerInControl)
 			{
 				isSwiping = true;
 				
-				Vector3 endPoint = new Vector3(0.6f, 0.6f, 0.6f), playerTransform = playerInControl.transform.position;
+				Vector3 endPoint = new Vector3(0.6f, 0.6f, 0.6f), playerPosition = playerInControl.transform.position;
 				Hashtable table = new Hashtable();
 				table["scale"] = endPoint;
 				table["time"] = swipeScaleSpeed;
 				table["easetype"] = iTween.EaseType.linear;
 				table["oncomplete"] = "SwitchScaledInComplete";
 				table["oncompletetarget"] = this.gameObject;
-				table["oncompleteparams"] = buttonName.transform.localPosition;
+				table["oncompleteparams"] = switchButton.transform.localPosition;
 				
 				Hashtable moveHelper = new Hashtable();
-				moveHelper["position"] = playerTransform;
+				moveHelper["position"] = playerPosition;
 				table["islocal"]= true;
 				moveHelper["speed"] = swipeMoveSpeed;
 				moveHelper["easetype"] = iTween.EaseType.easeInSine;
 				moveHelper["oncomplete"] = "OnSwitchComplete";
 				moveHelper["oncompletetarget"] = this.gameObject;
-				moveHelper["oncompleteparams"]= buttonName.gameObject;
+				moveHelper["oncompleteparams"]= switchButton.gameObject;
 				
 				iTween.ScaleTo(playerInControl, table);
-				iTween.MoveTo(buttonName.gameObject, moveHelper);
+				iTween.MoveTo(switchButton.gameObject, moveHelper);
 				
-				buttonName.gameObject.GetComponent<HBPlayerIndicator>().PlayerIsSwitching();
-				HBPlayerManager.instance.SwitchtoUserControlledPlayer(buttonName.gameObject.GetComponent<HBPlayerIndicator>().player);
+				switchButton.gameObject.GetComponent<HBPlayerIndicator>().PlayerIsSwitching();
+				HBPlayerManager.instance.SwitchtoUserControlledPlayer(switchButton.gameObject.GetComponent<HBPlayerIndicator>().player);
 			}
 		}
 	}
@@ -498,13 +498,13 @@ public class HBGameplayUIController : MonoBehaviour {
 
 	void SwitchComplete(GameObject helper)
 	{
-		GameObject temp = playerInControl;
+		GameObject previousPlayer = playerInControl;
 		playerInControl = helper;
 		playerInControl.GetComponent<HBPlayerIndicator>().PlayerSwitched(playerInControl.transform);
-		temp.GetComponent<HBPlayerIndicator>().PlayerSwitched(playerInControl.transform);
-		temp.GetComponent<HBPlayerIndicator>().HealthGenerationPoint();
+		previousPlayer.GetComponent<HBPlayerIndicator>().PlayerSwitched(playerInControl.transform);
+		previousPlayer.GetComponent<HBPlayerIndicator>().HealthGenerationPoint();
 		playerInControl.GetComponent<HBPlayerIndicator>().EnableHealthSprite(false);
-		temp.GetComponent<HBPlayerIndicator>().EnableHealthSprite(true);
+		previousPlayer.GetComponent<HBPlayerIndicator>().EnableHealthSprite(true);
 		isSwiping = false;
 	}
 
@@ -576,7 +576,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		Hashtable table = new Hashtable ();
 		table["from"] = 1;
 		table["to"] = 0;
-		table["speed"] = temp_dadsadsad;
+		table["speed"] = glowEffectsFadeSpeed;
 		table["onupdate"] = "SpecialAttackCameraGlowAlpha";
 		table["onupdatetarget"] = this.gameObject;
 		table["oncomplete"] = "OnCompleteSpecialAttackEnd";
@@ -595,7 +595,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		specialattack_glowEffects.gameObject.SetActive(false);
 	}
 	
-	public float temp_dadsadsad = 0.5f;
+	public float glowEffectsFadeSpeed = 0.5f;
 
 	public void SpecialAttackReady(bool _isReady)
 	{
