@@ -350,7 +350,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		float remainingHealth = Singleton<HBMonoDevelopSingleton>.Instance.remainingHealth;
 		float actualTotalHealth = Singleton<HBMonoDevelopSingleton>.Instance.actualTotalHealth;
 		int remaingingHealthPercentage = Mathf.FloorToInt((remainingHealth/actualTotalHealth) * 100);
-		totalScore += Mathf.FloorToInt(remaingingHealthPercentage * 100);
+		totalScore += remaingingHealthPercentage * 100;
 		
 		if(Singleton<HBMonoDevelopSingleton>.Instance.totalTimePlayed <= maxTotalTime)
 		{
@@ -431,7 +431,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		{
 			return;
 		}
-		if(switchButton.transform.GetComponent<HBPlayerIndicator>().player == HBPlayerManager.instance.heroCharecter && !HBPlayerManager.instance.GetComponent<HBPlayerManager>().heroEnteredTheGameScene)
+		if(switchButton.transform.GetComponent<HBPlayerIndicator>().player == HBPlayerManager.instance.heroCharecter && !HBPlayerManager.instance.heroEnteredTheGameScene)
 		{
 			return;
 		}
@@ -523,7 +523,7 @@ public class HBGameplayUIController : MonoBehaviour {
 			{
 				playerSwitchButton[0].transform.GetComponent<HBPlayerIndicator>().player = charPlayer;
 				playerSwitchButton[0].gameObject.SetActive(true);
-				playerInControl = playerSwitchButton[0].transform.gameObject;
+				playerInControl = playerSwitchButton[0].gameObject;
 				playerSwitchButton[0].GetComponent<HBPlayerIndicator>().EnableHealthSprite(false);
 			}else if (characterName.Contains ("2"))
 			{
@@ -566,8 +566,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		{
 			return;
 		}
-		float temp = (_value*1f)/100;
-		playerInControl.GetComponent<HBPlayerIndicator>().SpecialAttackProgress(temp);
+		playerInControl.GetComponent<HBPlayerIndicator>().SpecialAttackProgress(_value/100f);
 	}
 
 	public void SpecialAttackEnd()
@@ -602,12 +601,12 @@ public class HBGameplayUIController : MonoBehaviour {
 		if(_isReady)
 		{
 			ui_specialAttack.SetSprite("specialActive");
-			ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled = true;
+			ui_specialAttack.transform.parent.collider.enabled = true;
 		}
 		else
 		{
 			ui_specialAttack.SetSprite("specialDeactive");
-			ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled = false;
+			ui_specialAttack.transform.parent.collider.enabled = false;
 		}
 	}
 
@@ -672,7 +671,7 @@ public class HBGameplayUIController : MonoBehaviour {
 	{
 		if(doComboTimerOn)
 		{
-			combo_TimeCount += Time.deltaTime * 1f;
+			combo_TimeCount += Time.deltaTime;
 			if(combo_TimeCount >= 3f)
 			{
 				doComboTimerOn = false;
@@ -685,7 +684,7 @@ public class HBGameplayUIController : MonoBehaviour {
 		}
 		if(combo_IsStart)
 		{
-			combo_StartTimeCount += Time.deltaTime * 1f;
+			combo_StartTimeCount += Time.deltaTime;
 		}
 	}
 

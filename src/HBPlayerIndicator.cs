@@ -186,7 +186,7 @@ public class HBPlayerIndicator : MonoBehaviour
 		{
 			// tk2dUITime is used instead of Time, so the timer is not slowed by the 0.6 timeScale
 			// set when the attack starts.
-			specialattack_TimeCount += tk2dUITime.deltaTime * 1.0f;
+			specialattack_TimeCount += tk2dUITime.deltaTime;
 			// The mace attack ends on its own after speicalattack_maceAttackTime seconds (3 by
 			// default) if it is not triggered earlier.
 			if(specialattack_TimeCount > speicalattack_maceAttackTime)
@@ -300,7 +300,7 @@ public class HBPlayerIndicator : MonoBehaviour
 			
 			// PingPong makes the alpha rise 0→1 and fall back to 0 over a 2 second cycle, driven
 			// by scaled time.
-			float _alphaValue = Mathf.PingPong(Time.time, 1.0f) / 1.0f;
+			float _alphaValue = Mathf.PingPong(Time.time, 1.0f);
 			playerBorderImage.SetSpriteColorAlpha(_alphaValue);
 			//show switch control
 			if(player == HBPlayerManager.instance.mainPlayerCharecter){
@@ -362,7 +362,7 @@ public class HBPlayerIndicator : MonoBehaviour
 				
 			// Multiplying time by 8 makes the full-meter glow blink every 0.25 seconds, much
 			// faster than the danger border.
-			float _alphaValue = Mathf.PingPong(Time.time * 8.0f, 1.0f) / 1.0f;
+			float _alphaValue = Mathf.PingPong(Time.time * 8.0f, 1.0f);
 			specialFillGlow.SetSpriteColorAlpha(_alphaValue);
 		}
 		else
@@ -433,13 +433,13 @@ public class HBPlayerIndicator : MonoBehaviour
 				// The collider on the special-attack button's parent is read as the button's
 				// current ready state. SpecialAttackReady(true) is only sent while that collider
 				// is off.
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == false){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == false){
 					gameplayUiClass.SpecialAttackReady(true);
 				}
 			}
 			else
 			{
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == false){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == false){
 					gameplayUiClass.SpecialAttackReady(true);
 				}
 			}
@@ -477,7 +477,7 @@ public class HBPlayerIndicator : MonoBehaviour
 		{
 			// Both arrow tweens share the name "itweenArrowAttack", so this stops the up/down loop
 			// whichever direction is running.
-			iTween.StopByName(base.gameObject, "itweenArrowAttack");
+			iTween.StopByName(this.gameObject, "itweenArrowAttack");
 			gameplayUiClass.specialattack_arrowMobile.SetActive(false);
 			gameplayUiClass.arrowStrikeBarMobile.Value = 0.0f;
 		}
@@ -870,7 +870,7 @@ public class HBPlayerIndicator : MonoBehaviour
 		{
 			if(gameplayUiClass.specialAttackType ==  HBGameplayUIController.SpecialAttackType.MaceAttack)
 			{
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == false){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == false){
 					gameplayUiClass.SpecialAttackReady(true);
 					
 					HBGameplaySoundController.instance.PlaySpecialAvailableSound(gameplayUiClass.audiosource);
@@ -878,7 +878,7 @@ public class HBPlayerIndicator : MonoBehaviour
 			}
 			else
 			{
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == false){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == false){
 					gameplayUiClass.SpecialAttackReady(true);
 					HBGameplaySoundController.instance.PlaySpecialAvailableSound(gameplayUiClass.audiosource);
 				}
@@ -890,13 +890,13 @@ public class HBPlayerIndicator : MonoBehaviour
 			// on, which avoids repeating the call.
 			if(gameplayUiClass.specialAttackType ==  HBGameplayUIController.SpecialAttackType.MaceAttack)
 			{
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == true){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == true){
 					gameplayUiClass.SpecialAttackReady(false);
 				}
 			}
 			else
 			{
-				if(gameplayUiClass.ui_specialAttack.transform.parent.GetComponent<Transform>().collider.enabled == true){
+				if(gameplayUiClass.ui_specialAttack.transform.parent.collider.enabled == true){
 					gameplayUiClass.SpecialAttackReady(false);
 				}
 			}

@@ -341,15 +341,12 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 		if (response.Error == null) {
 			if (jsonResult.Contains ("cancelled") && (bool)jsonResult ["cancelled"]) {
 				
-				bool bcancelled = (bool)jsonResult ["cancelled"];
-				if (bcancelled == true) {
-					if (sharebut.object_Leaderboard.activeInHierarchy) {
-						sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
-					} else {
-						sharebut.ShareResponse (false);
-					}
-					
+				if (sharebut.object_Leaderboard.activeInHierarchy) {
+					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
+				} else {
+					sharebut.ShareResponse (false);
 				}
+				
 				
 				
 			} else if ((jsonResult ["error"] as string) == "not logged in") {
