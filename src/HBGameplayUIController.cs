@@ -140,7 +140,7 @@ public class HBGameplayUIController : MonoBehaviour {
 	{
 		AllignCharacterSwitchUI();
 		
-		uI_ScoreFrame.transform.localScale = new Vector3(1,1,1);
+		uI_ScoreFrame.transform.localScale = Vector3.one;
 		uI_ScoreFrame.transform.SetLocalPositionY(-33.3f);
 		
 		uI_PauseItemsWeb.SetActive(false);
@@ -154,7 +154,7 @@ public class HBGameplayUIController : MonoBehaviour {
 	
 	void AllignCharacterSwitchUI()
 	{
-		playerSwitchButton[0].transform.localScale = new Vector3(1f, 1f, 1f);
+		playerSwitchButton[0].transform.localScale = Vector3.one;
 		playerSwitchButton[0].transform.localPosition = new Vector3(95.7f, -81.9f, 53f);
 
 		playerSwitchButton[1].transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
@@ -166,12 +166,12 @@ public class HBGameplayUIController : MonoBehaviour {
 		playerSwitchButton[3].transform.localScale = new Vector3(0.6f, 0.6f, 0.6f);
 		playerSwitchButton[3].transform.localPosition = new Vector3(216.9f, -80.7f, 60f);
 		
-		uI_SwitchWarning.transform.localScale = new Vector3(1f, 1f, 1f);
+		uI_SwitchWarning.transform.localScale = Vector3.one;
 		uI_SwitchWarning.transform.localPosition = new Vector3(-17.9f, -167.9f, 70f);
 		
 		uI_SwitchWarningMask.transform.localPosition = new Vector3(-14.1f, -151.3f, 70f);
 		
-		uI_HeroJoinsPopup.transform.localScale = new Vector3(1, 1, 1);
+		uI_HeroJoinsPopup.transform.localScale = Vector3.one;
 		uI_HeroJoinsPopup.transform.localPosition = new Vector3(-79f, -80.56f, 55f);
 		
 		uI_HeroJoinsPopupMask.transform.localPosition = new Vector3(-147f, -80.56f, 58f);
@@ -267,7 +267,7 @@ public class HBGameplayUIController : MonoBehaviour {
 			}else
 			{	
 				wait = 4f;
-				PlayerPrefs.SetFloat("BattleLossWaitTime", 3f);
+				PlayerPrefs.SetFloat("BattleLossWaitTime", battleLossWaitingTime);
 			}
 		}
 		StartCoroutine(BattleCompleteWaitForSeconds(_isBattleWon, wait));
@@ -485,7 +485,7 @@ public class HBGameplayUIController : MonoBehaviour {
 
 	void OnSwitchComplete (GameObject helper)
 	{
-		Vector3 endPoint = new Vector3(1f, 1f, 1f);
+		Vector3 endPoint = Vector3.one;
 		Hashtable table = new Hashtable();
 		table["scale"] = endPoint;
 		table["time"] = swipeScaleSpeed;

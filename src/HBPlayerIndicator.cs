@@ -108,7 +108,7 @@ public class HBPlayerIndicator : MonoBehaviour
 	
 	void AllignHealthBarSprite()
 	{
-		allProgressBar.localEulerAngles = new Vector3(0, 0, 0);
+		allProgressBar.localEulerAngles = Vector3.zero;
 		healthBarStop.gameObject.SetActive(false);
 	}
 
@@ -678,7 +678,7 @@ public class HBPlayerIndicator : MonoBehaviour
 			}
 			else
 			{
-				_progressBar.color = new Color(255.0f / 255, 255.0f / 255, 255.0f / 255, 1.0f);
+				_progressBar.color = Color.white;
 			}
 		}
 	
