@@ -17,10 +17,10 @@ public class Connecter : MonoBehaviour {
 			FieldInfo myFieldInfo =script.GetType().GetField(fieldName,BindingFlags.Instance|BindingFlags.Public|BindingFlags.NonPublic);
 			
 			//Resolve the object
-			Transform damageSource = script.transform.Find(source);
+			Transform sourceTransform = script.transform.Find(source);
 			
 			//Connect to the object
-			myFieldInfo.SetValue(script,damageSource);
+			myFieldInfo.SetValue(script,sourceTransform);
 		}
 	}
 }

@@ -832,16 +832,16 @@ public class HBPlayerIndicator : MonoBehaviour
 	void CharacterIconManager(string characterkey)
 	{
 		
-		IDictionary localizationInns = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
+		IDictionary localizationDict = Singleton<HBMonoDevelopSingleton>.Instance.HBLocalizationDict;
 		string currentLangString = Singleton<HBMonoDevelopSingleton>.Instance.ConvertCodeToWord(Singleton<HBMonoDevelopSingleton>.Instance.currentLanguage);
 		// Each lookup casts with "as", so a missing language, section or character key yields
 		// null. The next indexer on that null then throws.
-		IDictionary _currentLanguageDict = localizationInns[currentLangString] as IDictionary;
+		IDictionary _currentLanguageDict = localizationDict[currentLangString] as IDictionary;
 
 		
-		IDictionary _varicationSet = _currentLanguageDict["charactervariations"]as IDictionary;
+		IDictionary _variationSet = _currentLanguageDict["charactervariations"]as IDictionary;
 		
-		IDictionary _characterKeyDict = _varicationSet[characterkey] as IDictionary;
+		IDictionary _characterKeyDict = _variationSet[characterkey] as IDictionary;
 		
 		playername.Text =  Singleton<HBMonoDevelopSingleton>.Instance.UppercaseWholeString((string)_characterKeyDict["label"]);
 		playername.Size =  float.Parse((string)_characterKeyDict["size"], System.Globalization.CultureInfo.InvariantCulture);

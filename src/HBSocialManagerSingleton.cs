@@ -337,55 +337,55 @@ public class HBSocialManagerSingleton : Singleton<HBSocialManagerSingleton>
 	{
 		Debug.Log ("ShareFacebookCallback " + response.Text);
 		IDictionary jsonResult =	(IDictionary)Json.Deserialize (response.Text);
-		HBResultScreen sharebut = UnityEngine.Object.FindObjectOfType<HBResultScreen> ();
+		HBResultScreen resultScreen = UnityEngine.Object.FindObjectOfType<HBResultScreen> ();
 		if (response.Error == null) {
 			if (jsonResult.Contains ("cancelled") && (bool)jsonResult ["cancelled"]) {
 				
-				if (sharebut.object_Leaderboard.activeInHierarchy) {
-					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
+				if (resultScreen.object_Leaderboard.activeInHierarchy) {
+					resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
 				} else {
-					sharebut.ShareResponse (false);
+					resultScreen.ShareResponse (false);
 				}
 				
 				
 				
 			} else if ((jsonResult ["error"] as string) == "not logged in") {
 				
-				if (sharebut.object_Leaderboard.activeInHierarchy) {
-					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
+				if (resultScreen.object_Leaderboard.activeInHierarchy) {
+					resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
 				} else {
-					sharebut.ShareResponse (false);
+					resultScreen.ShareResponse (false);
 				}
 			} else if(jsonResult.Contains("post_id")){
 				//check share or share & get points
-				if (sharebut.object_Leaderboard.activeInHierarchy) {
-					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (true);
+				if (resultScreen.object_Leaderboard.activeInHierarchy) {
+					resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (true);
 				} else {
-					sharebut.ShareResponse (true);
+					resultScreen.ShareResponse (true);
 				}
 			}else if(jsonResult.Contains("id")){
-				if (sharebut.object_Leaderboard.activeInHierarchy) {
-					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (true);
+				if (resultScreen.object_Leaderboard.activeInHierarchy) {
+					resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (true);
 				} else {
-					sharebut.ShareResponse (true);
+					resultScreen.ShareResponse (true);
 				}
 			}
 			
 			else {
-				if (sharebut.object_Leaderboard.activeInHierarchy) {
-					sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
+				if (resultScreen.object_Leaderboard.activeInHierarchy) {
+					resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
 				} else {
-					sharebut.ShareResponse (false);
+					resultScreen.ShareResponse (false);
 				}
 			}
 			
 		} else {
 			Singleton<HBMonoDevelopSingleton>.Instance.WaitingScreenActivate (true, "SHARE CANCELLED!", 2);
 			
-			if (sharebut.object_Leaderboard.activeInHierarchy) {
-				sharebut.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
+			if (resultScreen.object_Leaderboard.activeInHierarchy) {
+				resultScreen.object_Leaderboard.GetComponent<HBBattleCompleteLeaderboard> ().ShareResponse (false);
 			} else {
-				sharebut.ShareResponse (false);
+				resultScreen.ShareResponse (false);
 			}
 		}
 	
